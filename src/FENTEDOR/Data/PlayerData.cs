@@ -34,6 +34,7 @@ namespace FENTEDOR.Data {
         public int numberOfClaim;
         public bool isShareSuccess;
         public float intervalInSecond;
+        public long lastShareTime;
 
         public List<int> unlockedCountryList = new List<int>();
         public List<int> unlockedBallList = new List<int>();
