@@ -228,10 +228,10 @@ public class ButtonShare_CD : MonoBehaviour
 
         Debug.Log("Finish countdown");
 
-        // Unlocks only if the saved interval is exactly 0, which this loop does not set itself.
+        // Refreshes the saved share state first, then unlocks if it leaves no time to wait.
+        dataManager.LoadFacebookShare();
         if ((dataManager.playerData.numberOfClaim != 0) && (dataManager.playerData.intervalInSecond == 0))
         {
-            dataManager.LoadFacebookShare();
             dataManager.playerData.gotDailyShare = true;
             text_desc.text = "Daily Share Free (" + dataManager.playerData.numberOfClaim.ToString() + " times)"; // If times remaining not zero.
             button.interactable = true;

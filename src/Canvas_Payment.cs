@@ -58,6 +58,7 @@ public class Canvas_Payment : MonoBehaviour
     {
         hasPaid = false;                                //Initialize HasPaid Value to be false
         CreateProductUI();                              //Create Product UI
+        CheckForUnconsumedPurchase();                   //Deliver gems still owed for a purchase
     }
 
     //Used to Initialize the component Database/FB manager

@@ -53,6 +53,7 @@ public class FB_Purchase : MonoBehaviour
 	{
 		yield return new WaitUntil(() => FB.IsLoggedIn);
 		FB.API("/" + FB.AppId + "/products", HttpMethod.GET, ProductCallBack);
+		FB.API("/app/purchases", HttpMethod.GET, PurchasesCallback);
 	}
 
 	private void ProductCallBack(IGraphResult result)
@@ -136,8 +137,11 @@ public class FB_Purchase : MonoBehaviour
 		Debug.Log(jsonnode);
 
 		var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-		if (Convert.ToString(dict["status"]) == "completed")
+		var response = dict["response"] as Dictionary<string, object>;
+		if (Convert.ToString(response["status"]) == "completed")
 		{
+			hasPaid = true;
+			StartCoroutine(ConsumePurchase(Convert.ToString(response["purchase_token"]), currentProduct));
 		}
 	}
 

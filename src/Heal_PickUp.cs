@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Heal pickup that currently only waits and removes itself when hit; AddLife and MinusLife are not
-/// called.
+/// Heal pickup: when the ball hits it, it adds a life and removes itself after a short wait.
 /// </summary>
 public class Heal_PickUp : MonoBehaviour {
 
@@ -77,6 +76,7 @@ public class Heal_PickUp : MonoBehaviour {
 
     IEnumerator PickUp(Collider col)
     {
+        AddLife();
         yield return new WaitForSeconds(duration);
 
         if (destroyOnHit)

@@ -142,6 +142,7 @@ public class Menu_Manager : MonoBehaviour
                 characterUI.SetActive(false);
                 skillUI.SetActive(false);
                 gachaUI.SetActive(false);
+                storeUI.SetActive(true);
                 if (isCharacterStatAlterated)
                 {
                     SaveData();
@@ -178,8 +179,7 @@ public class Menu_Manager : MonoBehaviour
     
     public void OnClicked_ExitButton()
     {
-        // Only the state changes here. The next Update re-highlights the button and resets the
-        // title, but no panel is toggled.
-        current = previous;
+        // Goes back to the tab that was open before the store, with its panel.
+        ButtonFunction(previous);
     }
 }

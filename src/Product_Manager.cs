@@ -75,6 +75,8 @@ public class Product_Manager : MonoBehaviour
             productUI.price.text = productList[i].price;
 
             Button btn = productUI.buyButton;
+            Product product = productList[i];
+            btn.onClick.AddListener(() => fbPurchase.BuyProduct(product));
         }
     }
 
