@@ -458,7 +458,7 @@ namespace Stubs
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var c = new Coroutine { routine = routine };
             c.stack.Push(routine);

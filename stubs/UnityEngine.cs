@@ -152,8 +152,8 @@ namespace UnityEngine
         internal bool awoken, started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, (IEnumerator)Host.Send(this, methodName), methodName); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, (IEnumerator)Host.Send(this, methodName)); }
 
         public void StopCoroutine(IEnumerator routine)
         {
