@@ -23,6 +23,7 @@ public static class Program
         Host.Reset(Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "kickout-example-data")));
         Scenes.Register();
         Host.LoadScene("Menu");
+        Host.Frame();
         foreach (var line in File.ReadLines(args[0]).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
         {
             Console.WriteLine("> " + line);
@@ -48,7 +49,7 @@ public static class Program
             case "exit": Host.PointerExit(Host.Find(a[1])); break;
             case "trigger": Host.Trigger(Host.Find(a[1]), Host.Find(a[2])); break;
             case "collide": Host.Collide(Host.Find(a[1]), Host.Find(a[2])); break;
-            case "wait": Host.Run(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+            case "wait": Wait(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
             case "focus": Host.Focus(a[1] == "on"); break;
             case "pause": Host.Pause(a[1] == "on"); break;
             case "type": Host.Type(a[1], a[2]); break;
@@ -61,6 +62,20 @@ public static class Program
             case "scores": Host.Find("FB Manager").GetComponent<FB_Friends>().scoreList.ForEach(f => Console.WriteLine(f.name + " " + f.score + (f.profilePic != null ? " (picture)" : ""))); break;
             case "record": Console.WriteLine(JsonUtility.ToJson(Data_Manager.Instance.playerData)); break;
             default: Console.WriteLine("unknown command: " + a[0]); break;
+        }
+    }
+
+    /// <summary>
+    /// Runs the frames of that time, paced to the clock as the engine's frames are.
+    /// </summary>
+    static void Wait(float seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 1; i <= Math.Round(seconds / Host.Step); i++)
+        {
+            Host.Frame();
+            var ahead = TimeSpan.FromSeconds(i * Host.Step) - clock.Elapsed;
+            if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
         }
     }
 

@@ -39,6 +39,10 @@ public class Data_Manager : MonoBehaviour {
         LoadFacebookShare();
     }
 
+    private void Start() {
+        StartCoroutine(CheckLoginSession());
+    }
+
     #region Load & Save
 
     private string FilePath() {

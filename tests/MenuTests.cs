@@ -150,7 +150,7 @@ public class MenuTests
         Play.Click("Button_PurchaseGem");
         Host.Run(0.2f);
 
-        Assert.EndsWith("&Gem=550", posts.Single());
+        Assert.Equal("UserID=100&Gem=550", posts.Single());
         Assert.True(Graph.Purchases.Single().Consumed);
         Assert.True(Play.Active("Notice"));
         Assert.Equal("550", Play.Text("NoticeContents"));
