@@ -35,7 +35,6 @@ namespace Facebook.Unity
     public sealed class FB
     {
         public static string AppId { get { return Graph.AppId; } }
-        public static bool IsInitialized { get; internal set; }
         public static bool IsLoggedIn { get; internal set; }
 
         // make runs when the answer is delivered.
@@ -49,7 +48,6 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null)
         {
-            IsInitialized = true;
             if (onInitComplete != null)
             {
                 Host.Later(() => onInitComplete());
@@ -116,7 +114,7 @@ namespace Facebook.Unity
 
         internal static void Reset()
         {
-            FB.IsInitialized = FB.IsLoggedIn = false;
+            FB.IsLoggedIn = false;
             AppId = "1000000000";
             SetUser("100", "Player");
             friends.Clear();

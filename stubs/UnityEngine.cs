@@ -225,7 +225,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Host.Print(Convert.ToString(message)); }
         public static void LogWarning(object message) { Host.Print("Warning: " + message); }
-        public static void LogError(object message) { Host.Print("Error: " + message); }
     }
 
     public static class Application
