@@ -119,7 +119,7 @@ public class ButtonShare_CD : MonoBehaviour
 
     /// <summary>
     /// Plays the sound and shares once per press; later presses are ignored until the share result
-    /// or UpdateUI resets the state.
+    /// or the end of the click cooldown releases the guard.
     /// </summary>
     public void ClickCoolDown()
     {
@@ -271,6 +271,7 @@ public class ButtonShare_CD : MonoBehaviour
         yield return new WaitForSeconds(cooldownTime);
 
         Debug.Log("Button share : " + isClick);
+        isClick = false;
 
         UpdateUI();
     }

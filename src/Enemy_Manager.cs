@@ -97,11 +97,11 @@ public class Enemy_Manager : MonoBehaviour {
         ShowDebug();
         for (int i = 0; i < chosenList.Count; i++)
         {
-            // The indices come from the active list's range but are applied to enemyList, so each
-            // pick is checked again for being active before it is frozen.
-            if (enemyList[chosenList[i]].isActiveAndEnabled)
+            // The indices come from the active list's range, and each pick is checked again for
+            // being active, since the list is only rebuilt on a reset.
+            if (activeEnemyList[chosenList[i]].isActiveAndEnabled)
             {
-                enemyList[chosenList[i]].ToggleFreeze(true);
+                activeEnemyList[chosenList[i]].ToggleFreeze(true);
             }
         }
     }
@@ -119,7 +119,7 @@ public class Enemy_Manager : MonoBehaviour {
     public void OnClickDebug()
     {
         chosenList = new List<int>();
-        GenerateDifferentNum(4, chosenList);
+        GenerateDifferentNum(System.Math.Min(4, activeEnemyList.Count), chosenList);
         ShowDebug();
     }
 

@@ -47,6 +47,11 @@ public class FB_Friends : MonoBehaviour
 	// the callback of scores api
 	private void ScoresCallBack(IGraphResult result)
 	{
+		if (result.Error != null)
+		{
+			Debug.Log(result.Error);
+			return;
+		}
 		fbManager.isProcesing = true;
 		Debug.Log("Scores callback :" + result.RawResult.ToString());
 		scoreList.Clear();
@@ -71,7 +76,7 @@ public class FB_Friends : MonoBehaviour
 	{
 		for (int i = 0; i < scoreList.Count; i++)
 		{
-			if (scoreList[i].profilePic == null)
+			if (!scoreList[i].hasFinishedRunning())
 			{
 				return false;
 			}

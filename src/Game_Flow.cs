@@ -8,7 +8,7 @@ public class Game_Flow : MonoBehaviour {
     [SerializeField]
     private float gracePeriod = 2f;
     public bool hasCalledGameOver = false;
-    private bool hasInitialize = true;
+    private bool hasInitialize = false;
 
     #region Initialize & Events
 

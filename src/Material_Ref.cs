@@ -42,7 +42,7 @@ public class Material_Ref : MonoBehaviour
     void FreshReset()
     {
         int SelectedCountry = dataManager.playerData.selectedCountry;
-        Randomize();
+        Initialize();
     }
 
     /// <summary>

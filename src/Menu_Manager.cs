@@ -163,7 +163,7 @@ public class Menu_Manager : MonoBehaviour
           
         current = buttonType;
 
-        for(int i =0; i < menuButtonList.Count-1; i++)
+        for(int i =0; i < menuButtonList.Count; i++)
         {
             if(menuButtonList[i].buttonType != current)
             {

@@ -107,7 +107,7 @@ namespace Facebook.Unity
         static readonly List<string[]> friends = new List<string[]>();
         static readonly Dictionary<string, int> scores = new Dictionary<string, int>();
         static readonly List<JsonObject> products = new List<JsonObject>();
-        static bool cancelNextShare, payNext;
+        static bool cancelNextShare, payNext, failPictures;
         static int payCount, shareCount;
 
         static Graph() { Reset(); }
@@ -121,12 +121,13 @@ namespace Facebook.Unity
             scores.Clear();
             products.Clear();
             Purchases.Clear();
-            cancelNextShare = payNext = false;
+            cancelNextShare = payNext = failPictures = false;
             payCount = shareCount = 0;
         }
 
         public static void SetUser(string id, string name) { UserId = id; userName = name; }
         public static void CancelNextShare() { cancelNextShare = true; }
+        public static void FailPictures() { failPictures = true; }
         // TEST ONLY: the next Pay or PayWithProductId completes; every other pay is cancelled.
         public static void PayNext() { payNext = true; }
 
@@ -179,6 +180,10 @@ namespace Facebook.Unity
             }
             if (get && two && parts[1] == "picture")
             {
+                if (failPictures)
+                {
+                    return Fail("Picture unavailable");
+                }
                 return new Result { RawResult = "", Texture = new Texture2D(128, 128) };
             }
             if (get && path == "/" + AppId + "/products")

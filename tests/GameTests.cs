@@ -195,6 +195,8 @@ public class GameTests
     {
         Play.Start(record: r => r.freezeLv = 5);
         Play.ToGame();
+        // The scene may list the keepers in any order: the inactive ones first here.
+        Play.Find("Enemies").GetComponent<Enemy_Manager>().enemyList.Reverse();
         Play.Pick("FreezeItem");
         Host.Frame();
         Assert.True(Play.Interactable("Button_Freeze"));

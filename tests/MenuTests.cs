@@ -55,10 +55,17 @@ public class MenuTests
         Assert.Equal(3, Play.Saved.numberOfClaim);
         Assert.Contains(Play.Saved.gold, new[] { 200, 300, 400, 600 });
 
+        // The next free share, while the tab stays open, takes the press again.
+        Data_Manager.Instance.playerData.gotDailyShare = true;
+        Host.Frame();
+        Play.Click("Button_Share");
+        Host.Run(1.5f);
+        Assert.Equal(2, Play.Saved.numberOfClaim);
+
         Play.Restart();
         Play.Click("Tab Gacha");
         Host.Run(1.5f);
-        Assert.StartsWith("Daily Share Free 3 times remaining, please come back in 2 hours 59 minutes", Play.Text("Button_Share Label"));
+        Assert.StartsWith("Daily Share Free 2 times remaining, please come back in 2 hours 59 minutes", Play.Text("Button_Share Label"));
         Assert.False(Play.Interactable("Button_Share"));
     }
 
@@ -203,6 +210,12 @@ public class MenuTests
         Assert.Equal("Anna", friend.name);
         Assert.Equal(42, friend.score);
         Assert.NotNull(friend.profilePic);
+
+        // A picture that fails to come still ends the wait for the pictures.
+        Play.Start(seed: () => { Graph.AddFriend("200", "Anna", 42); Graph.FailPictures(); });
+        Play.Click("Button_Leaderboard");
+        Host.Run(0.1f);
+        Assert.True(Play.Find("FB Manager").GetComponent<FB_Friends>().receivedPicture);
     }
 
     [Fact]
