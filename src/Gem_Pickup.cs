@@ -16,14 +16,14 @@ public class Gem_Pickup : MonoBehaviour {
     [SerializeField]
     private float duration = 1f;
 
-    void Instantiate()
+    void Initialize()
     {
         gameManager = Game_Manager.Instance;
     }
 
     void OnEnable()
     {
-        Instantiate();
+        Initialize();
 
         // A fresh start destroys every pickup still in the scene.
         gameManager.FreshStartEvent += Destroy;
@@ -43,8 +43,6 @@ public class Gem_Pickup : MonoBehaviour {
 
     IEnumerator PickUp(Collider col)
     {
-        // Calls Object.Instantiate for the effect; the parameterless Instantiate method here only
-        // caches the manager.
         Instantiate(particleEffect, transform.position, Quaternion.identity);
         if (gameObject.tag == "Gem")
         {

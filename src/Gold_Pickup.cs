@@ -17,14 +17,14 @@ public class Gold_Pickup : MonoBehaviour {
     [SerializeField]
     private float duration = 1f;
 
-    void Instantiate()
+    void Initialize()
     {
         gameManager = Game_Manager.Instance;
     }
 
     void OnEnable()
     {
-        Instantiate();
+        Initialize();
 
         gameManager.FreshStartEvent += Destroy;
     }

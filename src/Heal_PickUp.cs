@@ -14,7 +14,7 @@ public class Heal_PickUp : MonoBehaviour {
     [SerializeField]
     private float duration = 1f;
 
-    void Instantiate()
+    void Initialize()
     {
         gameManager = Game_Manager.Instance;
         // An inspector-assigned health reference is kept; the singleton is only a fallback.
@@ -26,7 +26,7 @@ public class Heal_PickUp : MonoBehaviour {
 
     void OnEnable()
     {
-        Instantiate();
+        Initialize();
 
         gameManager.FreshStartEvent += Destroy;
     }

@@ -15,7 +15,7 @@ public class Item_Powerup : MonoBehaviour
     public GameObject shadow;
     public float duration = 1;
 
-    void Instantiate()
+    void Initialize()
     {
         if(gameManager == null)
             gameManager = Game_Manager.Instance;
@@ -23,7 +23,7 @@ public class Item_Powerup : MonoBehaviour
 
     private void OnEnable()
     {
-        Instantiate();
+        Initialize();
         // Every pickup still in the scene is removed when a fresh game starts.
         Game_Manager.Instance.FreshStartEvent += Destroy;
     }
@@ -43,8 +43,6 @@ public class Item_Powerup : MonoBehaviour
 
     IEnumerator PickUp(Collider col)
     {
-        // Without a "this." prefix this resolves to Unity's Object.Instantiate, not the local
-        // method of the same name.
         Instantiate(particleEffect,transform.position,Quaternion.identity);
         gameManager.CallGetPowerUpEvent(selectedSkill);
         GetComponent<AudioSource>().Play();
