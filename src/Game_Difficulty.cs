@@ -67,7 +67,7 @@ public class Game_Difficulty : MonoBehaviour {
         // Every even score speeds the main keeper up by a further factor of 1.1, on top of the
         // later per-five boosts.
         if (score % 2 == 0) {
-            mainGoalKeeper.GetComponent<Goalkeeper>().DropTheBeat(1.1f);
+            mainGoalKeeper.GetComponent<Goalkeeper>().RaiseMoveSpeed(1.1f);
         }
 
         // Extra keepers join at exactly 10, 20 and 30; a score that skips these values never
@@ -83,14 +83,14 @@ public class Game_Difficulty : MonoBehaviour {
             goalkeeper4.SetActive(true);
         }
         else if (score >= 35 && score % 5 == 0) {
-            mainGoalKeeper.GetComponent<Goalkeeper>().DropTheBeat(1.1f);
-            goalkeeper2.GetComponent<Goalkeeper>().DropTheBeat(1.4f);
-            goalkeeper3.GetComponent<Goalkeeper>().DropTheBeat(1.3f);
-            goalkeeper4.GetComponent<Goalkeeper>().DropTheBeat(1.2f);
+            mainGoalKeeper.GetComponent<Goalkeeper>().RaiseMoveSpeed(1.1f);
+            goalkeeper2.GetComponent<Goalkeeper>().RaiseMoveSpeed(1.4f);
+            goalkeeper3.GetComponent<Goalkeeper>().RaiseMoveSpeed(1.3f);
+            goalkeeper4.GetComponent<Goalkeeper>().RaiseMoveSpeed(1.2f);
         }
 
         if (score % 10 == 0) {
-            mainGoalKeeper.GetComponent<Goalkeeper>().DropTheBall(1.2f);
+            mainGoalKeeper.GetComponent<Goalkeeper>().RaiseCatchSpeed(1.2f);
         }
 
 

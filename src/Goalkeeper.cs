@@ -90,7 +90,7 @@ public class Goalkeeper : MonoBehaviour
 
         goalkeeperAnimation = gameObject.GetComponent<Goalkeeper_Animation>();
 
-        // initialSpeed grows through DropTheBeat, while minSpeed and minCatchSpeed keep the
+        // initialSpeed grows through RaiseMoveSpeed, while minSpeed and minCatchSpeed keep the
         // starting values so that FreshStart can restore them.
         initialSpeed = moveSpeed;
         minSpeed = initialSpeed;
@@ -128,7 +128,7 @@ public class Goalkeeper : MonoBehaviour
         speedup = false;
         targetFollow = null;
         moveEnabled = true;
-        moveFlag = 3;  // 3 = NONE   1 = left    2 = right
+        moveFlag = (int)Moveflag.NONE;
         isBlocking = false;
         hitByBall = false;
         if (iceCube != null)
@@ -165,29 +165,29 @@ public class Goalkeeper : MonoBehaviour
         float prevPos = transform.position.z;
         float playerPos = player.transform.position.z;
 
-        float dummyMin = 0, dummyMax = 0;
-        var tempPadding = 1.5f;
+        float minZ = 0, maxZ = 0;
+        var padding = 1.5f;
                 
         if (isMainGoalkeeper)
         {
             // The main keeper sways within 1.5 units of the player. For example, playerPos 5 gives
             // a range of 3.5 to 6.5.
-            dummyMin = playerPos - tempPadding;
-            dummyMax = playerPos + tempPadding;
+            minZ = playerPos - padding;
+            maxZ = playerPos + padding;
                         
             if (playerPos < 0)
             {
-                if (dummyMin < minDistance) dummyMin = minDistance;
+                if (minZ < minDistance) minZ = minDistance;
             }
             else if (playerPos > 0)
             {
-                if (dummyMax > maxDistance) dummyMax = maxDistance;
+                if (maxZ > maxDistance) maxZ = maxDistance;
             }
         }
         else
         {
-            dummyMin = minDistance;
-            dummyMax = maxDistance;
+            minZ = minDistance;
+            maxZ = maxDistance;
         }
 
         // While blocking, the keeper walks straight to the ball's z. A ball first seen more than 3
@@ -215,26 +215,26 @@ public class Goalkeeper : MonoBehaviour
         else
         {
             moveSpeed = initialSpeed;
-            pos1 = new Vector3(transform.position.x, transform.position.y, dummyMin);
-            pos2 = new Vector3(transform.position.x, transform.position.y, dummyMax);
-            // Maps sin into 0..1 so that the keeper swings between dummyMin and dummyMax. At
+            pos1 = new Vector3(transform.position.x, transform.position.y, minZ);
+            pos2 = new Vector3(transform.position.x, transform.position.y, maxZ);
+            // Maps sin into 0..1 so that the keeper swings between minZ and maxZ. At
             // moveSpeed 0.8, one full swing takes 2π/0.8 ≈ 7.85 s of timer.
             transform.position = Vector3.Lerp(pos1, pos2, (Mathf.Sin(moveSpeed * timer) + 1.0f) / 2.0f);
         }
 
         // The movement direction chooses the animation: 1 is left (z decreased), 2 is right, and 3
         // is none.
-        var dummy = transform.position.z - prevPos;
+        var deltaZ = transform.position.z - prevPos;
 
-        if (dummy < 0)
+        if (deltaZ < 0)
         {
-            moveFlag = 1;
-        } else if (dummy > 0)
+            moveFlag = (int)Moveflag.LEFT;
+        } else if (deltaZ > 0)
         {
-            moveFlag = 2;
+            moveFlag = (int)Moveflag.RIGHT;
         } else
         {
-            moveFlag = 3;
+            moveFlag = (int)Moveflag.NONE;
         }
         PlayAnimation();
     }
@@ -316,7 +316,7 @@ public class Goalkeeper : MonoBehaviour
     /// Raises wander speed each round, but only while the result stays at or below 5. For example,
     /// 0.8 × 1.5 = 1.2 is applied, and the animation speed becomes 1.2 / 0.8 × 0.5 = 0.75.
     /// </summary>
-    public void DropTheBeat (float multiplier)
+    public void RaiseMoveSpeed (float multiplier)
     {
         if ((initialSpeed * multiplier) <= 5f)
         {
@@ -330,11 +330,11 @@ public class Goalkeeper : MonoBehaviour
     /// Same rule for catchSpeed, with a cap of 15; a step that would exceed the cap is skipped
     /// entirely.
     /// </summary>
-    public void DropTheBall (float multipler)
+    public void RaiseCatchSpeed (float multiplier)
     {
-        if ((catchSpeed * multipler) <= 15)
+        if ((catchSpeed * multiplier) <= 15)
         {
-            catchSpeed *= multipler;
+            catchSpeed *= multiplier;
         }
     }
     
