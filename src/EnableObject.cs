@@ -6,21 +6,17 @@ public class EnableObject : MonoBehaviour
 
     public void EnableThis()
     {
-        bool to_enable = true;
-        
         if(target == null)
-            gameObject.SetActive(to_enable);
+            gameObject.SetActive(true);
         else
-            target.SetActive(to_enable);
+            target.SetActive(true);
     }
 
     public void DisableThis()
     {
-        bool to_enable = false;
-
         if (target == null)
-            gameObject.SetActive(to_enable);
+            gameObject.SetActive(false);
         else
-            target.SetActive(to_enable);
+            target.SetActive(false);
     }
 }

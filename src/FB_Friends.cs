@@ -87,11 +87,7 @@ public class FB_Friends : MonoBehaviour
 	private IEnumerator CheckFriendPic()
 	{
 		fbManager.isProcesing = true;
-		yield return new WaitUntil(() =>
-		{
-			var temp = true;
-			return CheckPicture() == temp;
-		});
+		yield return new WaitUntil(() => CheckPicture());
 		receivedPicture = true;
 	}
 

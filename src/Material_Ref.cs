@@ -41,7 +41,6 @@ public class Material_Ref : MonoBehaviour
 
     void FreshReset()
     {
-        int SelectedCountry = dataManager.playerData.selectedCountry;
         Initialize();
     }
 
