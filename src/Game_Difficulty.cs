@@ -30,7 +30,7 @@ public class Game_Difficulty : MonoBehaviour {
             powerUpManager = GetComponent<PowerUp_Manager>();
         }
 
-        test = 1;
+        difficultyLogCount = 1;
     }
     private void OnEnable() {
         gameManager.ResetEvent += UpdateDifficulty;
@@ -54,7 +54,7 @@ public class Game_Difficulty : MonoBehaviour {
         }
     }
 
-    int test;
+    int difficultyLogCount;
 
     /// <summary>
     /// Runs on every ResetEvent, so each check sees the score after the last goal.
@@ -74,7 +74,7 @@ public class Game_Difficulty : MonoBehaviour {
         // activates them.
         if (score == 10) {
             goalkeeper2.SetActive(true);
-            Debug.Log("Difficulty " + test++);
+            Debug.Log("Difficulty " + difficultyLogCount++);
         }
         if (score == 20) {
             goalkeeper3.SetActive(true);
